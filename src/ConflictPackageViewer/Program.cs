@@ -30,12 +30,12 @@ namespace CRPViewer
                     }
 
                     // Use WinDiff on files.
-                    if (Directory.Exists(String.Format("{0}\\Before\\", tempPath))
-                        && Directory.Exists(String.Format("{0}\\After\\", tempPath)))
+                    if (Directory.Exists(Path.Combine(tempPath, "Before"))
+                        && Directory.Exists(Path.Combine(tempPath, "After")))
                     {
                         Process winDiff = new Process();
                         winDiff.StartInfo.FileName = "WinDiff.exe";
-                        winDiff.StartInfo.Arguments = String.Format("\"{0}\\Before\" \"{0}\\After\"", tempPath);
+                        winDiff.StartInfo.Arguments = String.Format("\"{0}\" \"{1}\"", Path.Combine(tempPath, "Before"), Path.Combine(tempPath, "After"));
                         winDiff.StartInfo.UseShellExecute = false;
                         winDiff.StartInfo.RedirectStandardOutput = true;
                         winDiff.Start();
