@@ -40,7 +40,7 @@ namespace CRPViewer
                         winDiff.StartInfo.RedirectStandardOutput = true;
                         winDiff.Start();
 
-                        string output = winDiff.StandardOutput.ReadToEnd();
+                        winDiff.StandardOutput.ReadToEnd();
                         winDiff.WaitForExit();
 
                         DirectoryInfo tempDirectory = new DirectoryInfo(tempPath);
